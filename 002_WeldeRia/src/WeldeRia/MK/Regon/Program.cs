@@ -36,7 +36,7 @@ namespace WeldeRia.MK.Regon
 				var response = new Response();
 				response.Sid = arguments.Sid;
 				SidInjectionMessageInspector.Sid = arguments.Sid;
-				var address = new EndpointAddress("https://wyszukiwarkaregon.stat.gov.pl/wsBIR/UslugaBIRzewnPubl.svc");
+				var address = new EndpointAddress(Environment.GetEnvironmentVariable("REGON_BIR_ADDRESS") ?? "https://wyszukiwarkaregon.stat.gov.pl/wsBIR/UslugaBIRzewnPubl.svc");
 				using (var client = new UslugaBIRzewnPublClient(CreateBinding(arguments.ForceProxy), address))
 				{
 					client.ChannelFactory.Endpoint.Behaviors.Add(new SidInjectionEndpointBehavior());

@@ -1,3 +1,5 @@
+using WeldeRia.MK.Regon.Model;
+
 namespace WeldeRia.MK.Regon
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace WeldeRia.MK.Regon
     /// other top-level name fails to deserialize instead of yielding an empty report.
     /// </summary>
     [System.Xml.Serialization.XmlRoot("root")]
-    public class PublDaneRaportPrawna : IPublDane
+    public class PublDaneRaportPrawna : IDane
     {
         /// <summary>
         /// Each "dane" child of the root becomes one array entry, with no wrapper element in
@@ -21,7 +23,7 @@ namespace WeldeRia.MK.Regon
         /// Record array.
         /// </summary>
         [System.Xml.Serialization.XmlIgnore]
-        IRecord[] IPublDane.Data => Data;
+        IRecord[] IDane.Data => Data;
 
         /// <summary>
         /// XmlSerializer needs a public parameterless constructor to build this type, so keep it
