@@ -173,11 +173,10 @@ namespace XAdES
 
                 Certificates.Add(cert);
                 string friendlyname = cert.FriendlyName;
-                // An empty friendly name falls back to the issuer's simple name, because the
-                // second argument is true.
+                // An empty friendly name falls back to the subject's simple name.
                 if (friendlyname == "")
                 {
-                    friendlyname = cert.GetNameInfo(X509NameType.SimpleName, true);
+                    friendlyname = cert.GetNameInfo(X509NameType.SimpleName, false);
                 }
 
                 X500DistinguishedName x500 = new X500DistinguishedName(cert.SubjectName);

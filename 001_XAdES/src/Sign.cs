@@ -156,7 +156,7 @@ namespace XAdES
                 string name = "";
                 string surname = "";
                 string amount = "";
-                DateTime birthDate = new DateTime();
+                DateTime birthDate = DateTime.Today;
 
                 bool prefer = true; //NIP
 

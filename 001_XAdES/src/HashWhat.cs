@@ -1,0 +1,7 @@
+namespace XAdES
+{
+    public enum HashWhat
+    {
+        Signature
+    }
+}

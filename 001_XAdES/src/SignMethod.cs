@@ -1,0 +1,8 @@
+namespace XAdES
+{
+    public enum SignMethod
+    {
+        Question,
+        ForceExternal
+    }
+}
