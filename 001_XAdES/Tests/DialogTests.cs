@@ -203,10 +203,10 @@ namespace XAdES.Tests
             var signed = Ui.Run(() => SignWith(SignMethod.ForceExternal),
                 Ui.Answer("Powiadomienie", DialogResult.OK),
                 Ui.ChooseFile(saved),
-                Ui.Expect<SignWithExternalInfo>(form => File.WriteAllText(Path.Combine(dir, "zapisany.xml.xades"), "<Podpisany/>")));
+                Ui.Expect<SignWithExternalInfo>(form => File.WriteAllText(Path.Combine(dir, "zapisany.xml.xades"), "<Podpisany>\n  <Podpis />\n</Podpisany>")));
 
             Assert.Equal("<Deklaracja xmlns=\"http://crd.gov.pl/wzor/test/\"><Naglowek>PIT</Naglowek></Deklaracja>", File.ReadAllText(saved));
-            Assert.Equal("Podpisany", signed.DocumentElement.Name);
+            Assert.Equal("<Podpisany>\n  <Podpis />\n</Podpisany>", signed.OuterXml);
             Assert.True(sign.signedWithExternal);
         }
 

@@ -43,27 +43,27 @@ namespace XAdES
             Answers.FlowDirection = FlowDirection.TopDown;
             Answers.Location = new System.Drawing.Point(12, 48);
             Answers.Name = "Answers";
-            Answers.Size = new System.Drawing.Size(416, 210);
+            Answers.Size = new System.Drawing.Size(416, 170);
             Answers.Controls.Add(Certificate);
             Answers.Controls.Add(External);
             Answers.Controls.Add(PersonalData);
 
             Certificate.DialogResult = DialogResult.Yes;
             Certificate.Name = "Certificate";
-            Certificate.Size = new System.Drawing.Size(410, 62);
+            Certificate.Size = new System.Drawing.Size(410, 50);
             Certificate.Text = "Podpis certyfikatem kwalifikowanym";
 
             External.DialogResult = DialogResult.No;
             External.Name = "External";
-            External.Size = new System.Drawing.Size(410, 62);
+            External.Size = new System.Drawing.Size(410, 50);
             External.Text = "Podpis zewnętrznym narzędziem";
 
             PersonalData.DialogResult = DialogResult.Cancel;
             PersonalData.Name = "PersonalData";
-            PersonalData.Size = new System.Drawing.Size(410, 62);
+            PersonalData.Size = new System.Drawing.Size(410, 50);
             PersonalData.Text = "Podpis danymi autoryzującymi (NIP lub PESEL)";
 
-            ClientSize = new System.Drawing.Size(440, 270);
+            ClientSize = new System.Drawing.Size(440, 250);
             ControlBox = false;
             Controls.Add(Question);
             Controls.Add(Answers);

@@ -441,7 +441,8 @@ namespace XAdES
                 }
                 if ((selectedLoadSigned) && (loadSignedFileName != ""))
                 {
-                    XmlDocument xmlDoc = new XmlDocument();
+                    // Whitespace is kept, or the loaded signature would no longer verify once saved.
+                    XmlDocument xmlDoc = new XmlDocument { PreserveWhitespace = true };
                     XmlTextReader xtc = new XmlTextReader(loadSignedFileName);
                     xtc.XmlResolver = null;
                     try

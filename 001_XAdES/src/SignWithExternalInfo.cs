@@ -77,22 +77,22 @@ namespace XAdES
 
             Info.Location = new System.Drawing.Point(12, 12);
             Info.Name = "Info";
-            Info.Size = new System.Drawing.Size(516, 200);
+            Info.Size = new System.Drawing.Size(516, 180);
 
             LoadByHand.DialogResult = DialogResult.OK;
-            LoadByHand.Location = new System.Drawing.Point(224, 224);
+            LoadByHand.Location = new System.Drawing.Point(224, 200);
             LoadByHand.Name = "LoadByHand";
             LoadByHand.Size = new System.Drawing.Size(149, 62);
             LoadByHand.Text = "Wskaż plik";
 
             Cancel.DialogResult = DialogResult.Cancel;
-            Cancel.Location = new System.Drawing.Point(379, 224);
+            Cancel.Location = new System.Drawing.Point(379, 200);
             Cancel.Name = "Cancel";
             Cancel.Size = new System.Drawing.Size(149, 62);
             Cancel.Text = "Anuluj";
 
             CancelButton = Cancel;
-            ClientSize = new System.Drawing.Size(540, 300);
+            ClientSize = new System.Drawing.Size(540, 290);
             ControlBox = false;
             Controls.Add(Info);
             Controls.Add(LoadByHand);
