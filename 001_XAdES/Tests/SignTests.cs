@@ -16,7 +16,6 @@ namespace XAdES.Tests
     {
         private const string Content = "<Deklaracja xmlns=\"http://crd.gov.pl/wzor/test/\" xmlns:etd=\"http://crd.gov.pl/etd/test/\"><Naglowek>PIT</Naglowek><Podmiot Id=\"Podmiot1\"><etd:NIP>1010101010</etd:NIP></Podmiot></Deklaracja>";
         private const string Ds = SignedXml.XmlDsigNamespaceUrl;
-        private const string Podp = "http://e-deklaracje.mf.gov.pl/Repozytorium/Definicje/Podpis/";
         private readonly string dir = Path.Combine(TestCertificates.Directory, Guid.NewGuid().ToString("N"));
 
         public SignTests()
@@ -89,7 +88,7 @@ namespace XAdES.Tests
             Assert.Equal(uri, Attribute(signed, "Reference", "URI"));
             Assert.Equal(SignedXml.XmlDsigEnvelopedSignatureTransformUrl, Attribute(signed, "Transform", "Algorithm"));
             Assert.True(Verifies(signed, TestCertificates.Sha1));
-            Assert.False(Verifies(signed, TestCertificates.Sha1, d => d.GetElementsByTagName("NIP", "http://crd.gov.pl/etd/test/")[0].InnerText = "2")); 
+            Assert.False(Verifies(signed, TestCertificates.Sha1, d => d.GetElementsByTagName("NIP", "http://crd.gov.pl/etd/test/")[0].InnerText = "2"));
         }
 
         [Theory]

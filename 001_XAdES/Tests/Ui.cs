@@ -44,12 +44,15 @@ namespace XAdES.Tests
                 timer.Tick += (sender, e) =>
                 {
                     var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !(f is WaitForm));
-                    if (form == null || form == answered || pending.Count == 0)
+                    if (form == answered)
                     {
-                        answered = form == answered ? answered : null;
                         return;
                     }
                     answered = form;
+                    if (form == null || pending.Count == 0)
+                    {
+                        return;
+                    }
                     try
                     {
                         pending.Dequeue()(form);

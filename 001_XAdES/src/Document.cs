@@ -22,17 +22,19 @@ namespace XAdES
         public string signatureValueId;
         private string signatureId;
         private string signedPropertiesId;
-        private bool enveloping;
         private List<Object> objects = new List<Object>();
         private Object qualifyingProperties;
         private SignatureValue signatureValue;
 
+        /// <summary>
+        /// Whether the signature envelops its content is told by each content Object; the
+        /// document follows them.
+        /// </summary>
         public Document(string _signatureId, string _signedPropertiesId, string _signatureValueId, bool _enveloping)
         {
             signatureId = _signatureId;
             signedPropertiesId = _signedPropertiesId;
             signatureValueId = _signatureValueId;
-            enveloping = _enveloping;
         }
         public void AddObject(Object _object)
         {

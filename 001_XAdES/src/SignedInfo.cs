@@ -41,9 +41,10 @@ namespace XAdES
         {
             foreach (XmlElement reference in document.DocumentElement.GetElementsByTagName("Reference", SignedXml.XmlDsigNamespaceUrl))
             {
-                XmlDocument content = (XmlDocument)assembled.Clone();
+                XmlDocument content = assembled;
                 if (reference.GetElementsByTagName("Transform", SignedXml.XmlDsigNamespaceUrl).Count > 0)
                 {
+                    content = (XmlDocument)assembled.Clone();
                     XmlNode signature = content.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl)[0];
                     signature.ParentNode.RemoveChild(signature);
                 }
