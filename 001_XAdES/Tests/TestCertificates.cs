@@ -6,7 +6,8 @@ using System.Security.Cryptography.X509Certificates;
 namespace XAdES.Tests
 {
     /// <summary>
-    /// Certificates made with openssl by a test CA and put, with their keys, into a Mono
+    /// Certificates made with openssl by a test CA on the fixed keys in Keys/ (each checked to come
+    /// back from Mono's store with its private key) and put, with their keys, into a Mono
     /// CurrentUser\My store of the tests' own (XDG_CONFIG_HOME).
     /// </summary>
     internal static class TestCertificates
@@ -25,15 +26,16 @@ namespace XAdES.Tests
             File.WriteAllText(Path.Combine(Directory, "serial"), "1000\n");
             Run("openssl", "req -x509 -newkey rsa:2048 -nodes -keyout ca.key -out ca.crt -days 30 -subj \"/CN=Testowe CA\"");
 
-            Sha1 = Make("sha1", "/CN=Jan Testowy/O=Firma Testowa", "");
-            Sha256 = Make("sha256", "/CN=Anna Testowa", "");
-            Expired = Make("sha256", "/CN=Stary Certyfikat/O=Dawna Firma", "-startdate 20200101000000Z -enddate 20210101000000Z");
+            Sha1 = Make("sha1", "sha1", "/CN=Jan Testowy/O=Firma Testowa", "");
+            Sha256 = Make("sha256", "sha256", "/CN=Anna Testowa", "");
+            Expired = Make("expired", "sha256", "/CN=Stary Certyfikat/O=Dawna Firma", "-startdate 20200101000000Z -enddate 20210101000000Z");
         }
 
-        private static X509Certificate2 Make(string digest, string subject, string dates)
+        private static X509Certificate2 Make(string key, string digest, string subject, string dates)
         {
             string name = Guid.NewGuid().ToString("N");
-            Run("openssl", "req -newkey rsa:2048 -nodes -keyout " + name + ".key -out " + name + ".csr -subj \"" + subject + "\"");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Keys", key + ".pem"), Path.Combine(Directory, name + ".key"));
+            Run("openssl", "req -new -key " + name + ".key -out " + name + ".csr -subj \"" + subject + "\"");
             Run("openssl", "ca -batch -config ca.cnf -cert ca.crt -keyfile ca.key -notext -md " + digest + " -in " + name + ".csr -out " + name + ".crt " + (dates.Length > 0 ? dates : "-days 30"));
             Run("openssl", "pkcs12 -export -inkey " + name + ".key -in " + name + ".crt -out " + name + ".pfx -passout pass:test -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
             Run("certmgr", "-add -c My " + name + ".crt");
