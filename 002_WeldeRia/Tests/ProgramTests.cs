@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Xml.Linq;
 using Xunit;
 
@@ -46,11 +47,13 @@ namespace WeldeRia.MK.Regon.Tests
 			Assert.Equal("2005-03-01", (string)answer.Element("DataRozpoczęciaDziałalności"));
 			Assert.Equal("P", (string)answer.Element("FormaPrawna"));
 			Assert.Null(answer.Element("Imię"));
+			Assert.False(ServicePointManager.SecurityProtocol.HasFlag(SecurityProtocolType.Ssl3));
 		}
 
 		[Theory]
 		[InlineData("2020202020", "JAN", "KOWALSKI", "2012-06-15", "ul. Testowa 7", "Kraków")]
 		[InlineData("3030303030", "ANNA", "NOWAK", "1998-04-20", "Dąbrowica 44", "Jastków")]
+		[InlineData("5050505050", null, null, "2020-09-01", "ul. Długa 5", "Gdańsk")]
 		public void NaturalPersonGetsNamesAndTheActivityReportOfItsSilo(string nip, string firstName, string lastName, string startDate, string address, string city)
 		{
 			var answer = Lookup(nip);

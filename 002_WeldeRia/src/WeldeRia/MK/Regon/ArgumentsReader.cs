@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace WeldeRia.MK.Regon
 {
@@ -12,7 +13,7 @@ namespace WeldeRia.MK.Regon
 			{
 				throw new ArgumentNullException("args");
 			}
-			return Read(args.Split(' '));
+			return Read(Regex.Matches(args, "\"([^\"]*)\"|\\S+").Cast<Match>().Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray());
 		}
 
 		public T Read(string[] argv)

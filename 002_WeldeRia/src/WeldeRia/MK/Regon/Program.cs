@@ -121,7 +121,7 @@ namespace WeldeRia.MK.Regon
 						else if (typ == "F")
 						{
 							var danePelnyRaport = client.DanePobierzPelnyRaportBIR11OsFizycznaDaneOgolne(response.Regon);
-							var danePelnyRaportData = danePelnyRaport != null ? danePelnyRaport.Data : null;
+							var danePelnyRaportData = (danePelnyRaport != null ? danePelnyRaport.Data : null) ?? new Bir11OsFizycznaDaneOgolne.Record[0];
 							foreach (var danePelnyRaportData_record in danePelnyRaportData)
 							{
 								response.FirstName = danePelnyRaportData_record.Imie1;

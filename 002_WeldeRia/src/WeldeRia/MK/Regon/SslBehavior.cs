@@ -27,11 +27,6 @@ namespace WeldeRia.MK.Regon
 				var cert = "<Nieznany certyfikat>";
 				if (c != null)
 				{
-					if (c.GetSerialNumberString() == "56A29DC0263AB471")
-					{
-						return true;
-					}
-
 					cert = "Dane certyfikatu\nPodmiot: " + c.Subject + "\nWystawca: " + c.Issuer + "\nWażny od: " + c.GetEffectiveDateString() + "\nWażny do: " + c.GetExpirationDateString();
 				}
 

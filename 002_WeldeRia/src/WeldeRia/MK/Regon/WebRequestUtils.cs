@@ -20,7 +20,7 @@ namespace WeldeRia.MK.Regon
 			{
 				try
 				{
-					ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls12;
+					ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls12;
 					done = true;
 				}
 				catch (Exception)
@@ -31,7 +31,7 @@ namespace WeldeRia.MK.Regon
 			{
 				try
 				{
-					ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls;
+					ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;
 					done = true;
 				}
 				catch (Exception)
@@ -64,7 +64,7 @@ namespace WeldeRia.MK.Regon
 			{
 				try
 				{
-					ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+					ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 					done = true;
 				}
 				catch (Exception)
