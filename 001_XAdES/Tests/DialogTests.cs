@@ -19,7 +19,7 @@ namespace XAdES.Tests
         {
             Directory.CreateDirectory(dir);
             var content = new XmlDocument { PreserveWhitespace = true };
-            content.LoadXml("<?xml version=\"1.0\"?><Deklaracja xmlns=\"http://crd.gov.pl/wzor/test/\"><Naglowek>PIT</Naglowek></Deklaracja>");
+            content.LoadXml("<?xml version=\"1.0\"?><Deklaracja xmlns=\"http://crd.gov.pl/wzor/test/\">\n  <Naglowek>PIT</Naglowek>\n</Deklaracja>");
             sign.SetContent(content);
         }
 
@@ -137,6 +137,24 @@ namespace XAdES.Tests
         }
 
         [Fact]
+        public void PickerWithNoRowSelectedTakesNoCertificate()
+        {
+            DialogResult afterSelect = DialogResult.OK;
+            Assert.Null(Ui.Run(() => SignWith(), Ui.Expect<SelectCertificate>(form =>
+            {
+                var list = Ui.Find<ListView>(form, "CertificateList");
+                list.SelectedItems.Clear();
+                Ui.Find<CheckBox>(form, "AllCertificatesCheckBox").Checked = true;
+                list.SelectedItems.Clear();
+                Ui.Find<Button>(form, "ShowCert").PerformClick();
+                Ui.Find<Button>(form, "SelectCert").PerformClick();
+                afterSelect = form.DialogResult;
+                Ui.Find<Button>(form, "Cancel").PerformClick();
+            })));
+            Assert.Equal(DialogResult.None, afterSelect);
+        }
+
+        [Fact]
         public void PersonalDataFromTheAltSignFileAreAddedAndWrittenOut()
         {
             var altSignOut = Path.Combine(dir, "altsign-out.xml");
@@ -205,7 +223,7 @@ namespace XAdES.Tests
                 Ui.ChooseFile(saved),
                 Ui.Expect<SignWithExternalInfo>(form => File.WriteAllText(Path.Combine(dir, "zapisany.xml.xades"), "<Podpisany>\n  <Podpis />\n</Podpisany>")));
 
-            Assert.Equal("<Deklaracja xmlns=\"http://crd.gov.pl/wzor/test/\"><Naglowek>PIT</Naglowek></Deklaracja>", File.ReadAllText(saved));
+            Assert.Equal("<Deklaracja xmlns=\"http://crd.gov.pl/wzor/test/\">\n  <Naglowek>PIT</Naglowek>\n</Deklaracja>", File.ReadAllText(saved));
             Assert.Equal("<Podpisany>\n  <Podpis />\n</Podpisany>", signed.OuterXml);
             Assert.True(sign.signedWithExternal);
         }
@@ -249,6 +267,15 @@ namespace XAdES.Tests
                 Ui.ChooseFile(signedByHand));
 
             Assert.Equal("Podpisany", signed.DocumentElement.Name);
+        }
+
+        [Fact]
+        public void PureExternalEndsWhenTheOpenDialogIsCancelled()
+        {
+            Assert.Null(Ui.Run(() => SignWith(SignMethod.ForceExternal, pureExternal: true),
+                Ui.Answer("Powiadomienie", DialogResult.OK),
+                Ui.ChooseFile(Path.Combine(dir, "zapisany.xml")),
+                Ui.Answer("Wczytaj podpisany plik", DialogResult.Cancel)));
         }
     }
 }

@@ -53,9 +53,9 @@ namespace XAdES
         /// </summary>
         void StoreSelectedCertificate()
         {
-            // Throws if nothing is selected; SelectCertificateInList always leaves one row
-            // selected, and MultiSelect is off.
-            SelectedCertificate = Certificates[CertificateList.SelectedIndices[0]];
+            // A click on empty list space clears the selection; that counts as no certificate,
+            // like the placeholder row.
+            SelectedCertificate = CertificateList.SelectedIndices.Count > 0 ? Certificates[CertificateList.SelectedIndices[0]] : null;
             // A null entry is the placeholder row added when the store yields no certificates.
             if (SelectedCertificate != null)
             {
@@ -77,6 +77,11 @@ namespace XAdES
         private void SelectCert_Click(object sender, EventArgs e)
         {
             StoreSelectedCertificate();
+            // With no row selected the dialog stays open, as after a double click on the placeholder.
+            if (SelectedCertificate == null)
+            {
+                DialogResult = DialogResult.None;
+            }
         }
         /// <summary>
         /// A double click on the placeholder row leaves the dialog open because SelectedCertificate
@@ -99,7 +104,7 @@ namespace XAdES
         {
             AllCertificates = AllCertificatesCheckBox.Checked;
 
-            X509Certificate2 selectedCert = Certificates[CertificateList.SelectedIndices[0]];
+            X509Certificate2 selectedCert = CertificateList.SelectedIndices.Count > 0 ? Certificates[CertificateList.SelectedIndices[0]] : null;
 
             FillWithCertificates();
 
@@ -224,7 +229,7 @@ namespace XAdES
 
         private void ShowCert_Click(object sender, EventArgs e)
         {
-            if (Certificates[CertificateList.SelectedIndices[0]] != null)
+            if (CertificateList.SelectedIndices.Count > 0 && Certificates[CertificateList.SelectedIndices[0]] != null)
             {
                 X509Certificate2UI.DisplayCertificate(Certificates[CertificateList.SelectedIndices[0]], CertificateList.Handle);
             }

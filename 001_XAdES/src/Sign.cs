@@ -391,9 +391,9 @@ namespace XAdES
                     canonical.LoadInput(xmlDocContent);
                     XmlDocument xmlDoc = new XmlDocument();
                     MemoryStream stream = (MemoryStream)canonical.GetOutput();
+                    xmlDoc.PreserveWhitespace = true;
                     xmlDoc.Load(stream);
 
-                    xmlDoc.PreserveWhitespace = true;
                     xmlDoc.Save(saveFile.FileName);
                     savedToSignWithExternalFileName = saveFile.FileName;
 
@@ -403,8 +403,8 @@ namespace XAdES
             return null;
         }
         /// <summary>
-        /// Repeats until a file loads as XML or the helper dialog is cancelled. A file that fails
-        /// to load brings the prompt back.
+        /// Repeats until a file loads as XML or the helper dialog (in pure mode the open-file
+        /// dialog) is cancelled. A file that fails to load brings the prompt back.
         /// </summary>
         public XmlDocument LoadDocumentSignedWithExternal(bool pureExternal)
         {
@@ -425,14 +425,14 @@ namespace XAdES
                     loadSignedFileName = swei.FileNameToLoad;
                 }
                 // When no file comes from the helper (or in pure mode), an open-file dialog is
-                // shown; closing it without a choice leaves the name empty, and the loop asks
-                // again.
+                // shown; closing it without a choice brings the helper back, or in pure mode ends
+                // the loop.
                 if ((selectedLoadSigned) && (loadSignedFileName == ""))
                 {
                     OpenFileDialog openFile = new OpenFileDialog();
                     openFile.Filter = "Dokument XML|*.xml|Wszystkie pliki|*.*";
                     openFile.Title = "Wczytaj podpisany plik";
-                    openFile.ShowDialog(new Form { WindowState = FormWindowState.Maximized, TopMost = true, TopLevel = true });
+                    selectedLoadSigned = openFile.ShowDialog(new Form { WindowState = FormWindowState.Maximized, TopMost = true, TopLevel = true }) == DialogResult.OK || !pureExternal;
 
                     if (openFile.FileName != "")
                     {
@@ -454,6 +454,7 @@ namespace XAdES
                         Log.Add("Niepowodzenie, wyjątek: " + ex.Message);
                         xmlDoc = null;
                     }
+                    xtc.Close();
                     if (xmlDoc == null)
                     {
                         continue;

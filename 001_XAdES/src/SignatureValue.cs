@@ -32,7 +32,10 @@ namespace XAdES
             try
             {
                 bw.RunWorkerAsync();
-                waitForm.ShowDialog(new Form { WindowState = FormWindowState.Maximized, TopMost = true, TopLevel = true });
+                using (Form owner = new Form { WindowState = FormWindowState.Maximized, TopMost = true, TopLevel = true })
+                {
+                    waitForm.ShowDialog(owner);
+                }
             }
             catch (Exception ex)
             {
