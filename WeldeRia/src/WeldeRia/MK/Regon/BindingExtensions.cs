@@ -12,7 +12,7 @@ namespace WeldeRia.MK.Regon
 
 		public static void InjectProxy(this WSHttpBinding binding, bool force)
 		{
-			if (force || OperatingSystemExtensions.IsWindowsXp(Environment.OSVersion) || OperatingSystemExtensions.IsWindowsVista(Environment.OSVersion))
+			if (force || Environment.OSVersion.IsWindowsXp() || Environment.OSVersion.IsWindowsVista())
 			{
 				if (!force) CheckSystemNetFramework();
 
@@ -26,11 +26,11 @@ namespace WeldeRia.MK.Regon
 			if (olderWindowsConfirmed) return;
 
 			string windowsVersion = "starszego";
-			if (OperatingSystemExtensions.IsWindowsXp(Environment.OSVersion))
+			if (Environment.OSVersion.IsWindowsXp())
 			{
 				windowsVersion = "Windows XP";
 			}
-			else if (OperatingSystemExtensions.IsWindowsVista(Environment.OSVersion))
+			else if (Environment.OSVersion.IsWindowsVista())
 			{
 				windowsVersion = "Windows Vista";
 			}

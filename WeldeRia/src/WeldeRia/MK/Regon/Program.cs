@@ -14,8 +14,7 @@ namespace WeldeRia.MK.Regon
 		[STAThread]
 		public static int Main(params string[] args)
 		{
-			var ar = new ArgumentsReader<Arguments>();
-			var arguments = ar.Read(args);
+			var arguments = new ArgumentsReader<Arguments>().Read(args);
 
 			if (string.IsNullOrEmpty(arguments.Nip) || string.IsNullOrEmpty(arguments.Output))
 			{
@@ -201,8 +200,7 @@ namespace WeldeRia.MK.Regon
 
 		private static IDane PobierzPelnyRaportBIR11OsPrawna(Response response, UslugaBIRzewnPublClient client)
 		{
-			var danePelnyRaport = client.DanePobierzPelnyRaportBIR11OsPrawna(response.Regon);
-			return danePelnyRaport;
+			return client.DanePobierzPelnyRaportBIR11OsPrawna(response.Regon);
 		}
 
 		private static Binding CreateBinding(bool forceProxy)

@@ -30,28 +30,28 @@ namespace WeldeRia.MK.Regon
 					cert = "Dane certyfikatu\nPodmiot: " + c.Subject + "\nWystawca: " + c.Issuer + "\nWażny od: " + c.GetEffectiveDateString() + "\nWażny do: " + c.GetExpirationDateString();
 				}
 
-				var obj = "<Nieznany serwer>";
+				var server = "<Nieznany serwer>";
 				if (o is WebRequest)
 				{
-					obj = (o as WebRequest).RequestUri.Host;
+					server = (o as WebRequest).RequestUri.Host;
 				}
 
-				var condition = @"Połączenie z serwerem (" + obj + ") nie jest bezpieczne (powód: " + t.ToString() + ").\n\n" + cert + "\n\nTransmisja danych nie może być zabezpieczona przy użyciu certyfikatów SSL. Poprzez kontynuowanie rozumiesz, akceptujesz i zgadzasz się na niebezpieczeństwo wysłania danych korzystając z niezabezpieczonego kanału, co może nieść za sobą możliwość zmiany, podmiany, nie dostarczenia wiadomości w postaci w której została wysłana lub przechwycenie i dostarczenie wiadomości do innego adresata.\n\nKontynuujesz działanie na własną odpowiedzialność.";
-				if (condition == accepted)
+				var message = @"Połączenie z serwerem (" + server + ") nie jest bezpieczne (powód: " + t.ToString() + ").\n\n" + cert + "\n\nTransmisja danych nie może być zabezpieczona przy użyciu certyfikatów SSL. Poprzez kontynuowanie rozumiesz, akceptujesz i zgadzasz się na niebezpieczeństwo wysłania danych korzystając z niezabezpieczonego kanału, co może nieść za sobą możliwość zmiany, podmiany, nie dostarczenia wiadomości w postaci w której została wysłana lub przechwycenie i dostarczenie wiadomości do innego adresata.\n\nKontynuujesz działanie na własną odpowiedzialność.";
+				if (message == accepted)
 				{
 					return true;
 				}
-				if (condition == cancelled)
+				if (message == cancelled)
 				{
 					return false;
 				}
-				var result = MessageBox.Show(condition, @"Wystąpił problem z zabezpieczeniami transmisji danych", MessageBoxButtons.OKCancel, MessageBoxIcon.Error, MessageBoxDefaultButton.Button2, MessageBoxOptions.ServiceNotification);
+				var result = MessageBox.Show(message, @"Wystąpił problem z zabezpieczeniami transmisji danych", MessageBoxButtons.OKCancel, MessageBoxIcon.Error, MessageBoxDefaultButton.Button2, MessageBoxOptions.ServiceNotification);
 				if (result == DialogResult.OK)
 				{
-					accepted = condition;
+					accepted = message;
 					return true;
 				}
-				cancelled = condition;
+				cancelled = message;
 				return false;
 			};
 		}
