@@ -87,7 +87,7 @@ namespace XAdES
         /// A double click on the placeholder row leaves the dialog open because SelectedCertificate
         /// stays null.
         /// </summary>
-        private void CertificateList_MouseDoubleClick(object sender, EventArgs e)
+        private void CertificateList_DoubleClick(object sender, EventArgs e)
         {
             StoreSelectedCertificate();
             if (SelectedCertificate != null)
@@ -184,8 +184,7 @@ namespace XAdES
                     friendlyname = cert.GetNameInfo(X509NameType.SimpleName, false);
                 }
 
-                X500DistinguishedName x500 = new X500DistinguishedName(cert.SubjectName);
-                string subjectname = x500.Name;
+                string subjectname = cert.SubjectName.Name;
                 // Takes the first "O=" value up to the next comma; a quoted organization
                 // containing a comma gets cut short. Without O= the column is empty.
                 int onum = subjectname.IndexOf("O=");
@@ -296,7 +295,7 @@ namespace XAdES
             CertificateList.TabIndex = 5;
             CertificateList.UseCompatibleStateImageBehavior = false;
             CertificateList.View = View.Details;
-            CertificateList.DoubleClick += CertificateList_MouseDoubleClick;
+            CertificateList.DoubleClick += CertificateList_DoubleClick;
 
             AcceptButton = SelectCert;
             AutoScaleDimensions = new System.Drawing.SizeF(9F, 20F);

@@ -56,8 +56,7 @@ namespace XAdES
                 Log.Add(" - okresl klucz - utworz dostep do klucza prywatnego");
                 signer.SetKey(documentToSign.certificate.PrivateKey);
 
-                string serKey = documentToSign.certificate.ToString(true);
-                Log.Add(" - klucz\n" + serKey);
+                Log.Add(" - klucz\n" + documentToSign.certificate.ToString(true));
 
                 Log.Add(" - okresl algorytm hashowania");
                 // The formatter's hash name has to match the algorithm that produced the
